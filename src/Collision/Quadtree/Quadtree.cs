@@ -120,6 +120,10 @@ namespace AlienRacer1.Collision.Quadtree
 
             this.sceneObjects = sceneObjects;
             dynamicObjects = new List<Car>();
+            foreach (SceneModel sceneObject in sceneObjects)
+            {
+                addObjectsToQuadtree(rootNode, sceneObject);
+            }
 
             //Find Left, Right, Bottom and Top Nodes for all created Nodes
             for (int i = 0; i < quadtreeNodes.Count; i++)
@@ -175,6 +179,7 @@ namespace AlienRacer1.Collision.Quadtree
         /// </summary>
         public override void Update(GameTime gameTime)
         {
+            updateMovingObjects();
             //the quadtree will be updated only if either cullingOn or lodOn equal true
             if (cullingOn || lodOn)
             {
