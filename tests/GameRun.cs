@@ -46,11 +46,26 @@ namespace AlienRacer1.Tests
             Game.Tick();
         }
 
+        public GameScene Scene
+        {
+            get
+            {
+                foreach (object component in Game.Components)
+                {
+                    if (component is GameScene)
+                    {
+                        return (GameScene)component;
+                    }
+                }
+                return null;
+            }
+        }
+
         public Player[] Players { get { return Service<Player[]>(); } }
         public Player P1 { get { return Players[0]; } }
         public Terrain Terrain { get { return Service<Terrain>(); } }
         public Camera[] Cameras { get { return Service<Camera[]>(); } }
-        public Dictionary<String, SceneModel> Scene { get { return Service<Dictionary<String, SceneModel>>(); } }
+        public Dictionary<String, SceneModel> Items { get { return Service<Dictionary<String, SceneModel>>(); } }
         public string Output { get { return output.ToString(); } }
 
         public T Service<T>() where T : class
