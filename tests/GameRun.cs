@@ -43,7 +43,7 @@ namespace AlienRacer1.Tests
             {
                 File.WriteAllText(settings, original);
             }
-            Game.Tick();
+            Ticks(1);
         }
 
         public GameScene Scene
@@ -68,6 +68,9 @@ namespace AlienRacer1.Tests
         public Dictionary<String, SceneModel> Items { get { return Service<Dictionary<String, SceneModel>>(); } }
         public string Output { get { return output.ToString(); } }
 
+        /// <summary>The game time of the last frame.</summary>
+        public TimeSpan GameTime { get; private set; }
+
         public T Service<T>() where T : class
         {
             return Game.Services.GetService(typeof(T)) as T;
@@ -86,6 +89,7 @@ namespace AlienRacer1.Tests
             for (int i = 0; i < frames; i++)
             {
                 Game.Tick();
+                GameTime += Game.TargetElapsedTime;
             }
         }
 
@@ -93,7 +97,36 @@ namespace AlienRacer1.Tests
         public void Place(Player player, float x, float z)
         {
             player.Car.setOnCheckpoint(Matrix.CreateTranslation(x, 0, z));
-            Game.Tick();
+            Ticks(1);
+        }
+
+        /// <summary>
+        /// Takes the car through one lap's checkpoints: the three start/finish boxes, Track1 and Track2, two frames
+        /// each (a lap is counted on the first frame at Startfinish1, which starts the next lap's order afresh).
+        /// </summary>
+        public void Lap(Player player)
+        {
+            foreach (Vector2 checkpoint in new[] { new Vector2(-600, 0), new Vector2(-600, -10), new Vector2(-600, -20),
+                new Vector2(600, 0), new Vector2(0, 600) })
+            {
+                Place(player, checkpoint.X, checkpoint.Y);
+                Ticks(1);
+            }
+        }
+
+        /// <summary>
+        /// Three laps, with the frames given after each, then over the line: lap 4, the finish, which the scene ranks
+        /// in the next frame.
+        /// </summary>
+        public void Race(Player player, int framesPerLap)
+        {
+            for (int lap = 0; lap < 3; lap++)
+            {
+                Lap(player);
+                Ticks(framesPerLap);
+            }
+            Place(player, -600, 0);
+            Ticks(1);
         }
 
         /// <summary>A private field of an object of the game, for state its own code keeps to itself.</summary>
