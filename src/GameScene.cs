@@ -427,7 +427,7 @@ namespace AlienRacer1
                                     if (!finalResults.Contains(k))
                                         finalResults[l] = k;
                                 }
-                                else if (l != k && overAllRank[k] >= overAllRank[finalResults[l]])
+                                else if (finalResults[l] != k && overAllRank[k] >= overAllRank[finalResults[l]])
                                 {
                                     if (overAllRank[k] == overAllRank[finalResults[l]])
                                     {
@@ -1096,6 +1096,8 @@ namespace AlienRacer1
             else
             {
                 List<int> newOrder = new List<int>();
+                // The player who takes each entry of newOrder: the finishers, then the others.
+                List<int> slotPlayers = new List<int>();
                 int toDraw = playerCount;
                 for (int i = 0; i < playerCount; i++)
                 {
@@ -1105,15 +1107,17 @@ namespace AlienRacer1
                     if (playersData[i].rank[levelNum - 2] != 4)
                     {
                         newOrder.Add(playersData[i].rank[levelNum - 2] - 1);
+                        slotPlayers.Add(i);
                         toDraw--;
                     }
                 }
+                slotPlayers.AddRange(Enumerable.Range(0, playerCount).Except(slotPlayers));
                 if (toDraw != 0)
                 {
                     // When exactly one player was disqualified, the last slot is filled directly,
                     // without a random draw.
                     if (toDraw == 1)
-                        playerOrderPositions[playerCount - 1] = startPos[playerCount - 1];
+                        playerOrderPositions[slotPlayers[playerCount - 1]] = startPos[playerCount - 1];
                     else
                     {
                         for (int i = 0; i < toDraw; i++)
@@ -1129,7 +1133,7 @@ namespace AlienRacer1
                 }
                 for (int i = 0; i < newOrder.Count(); i++)
                 {
-                    playerOrderPositions[i] = startPos[newOrder[i]];
+                    playerOrderPositions[slotPlayers[i]] = startPos[newOrder[i]];
                 }
             }
             return playerOrderPositions;
