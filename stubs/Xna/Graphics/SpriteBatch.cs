@@ -1,5 +1,5 @@
 // Stand-in for XNA Framework 3.1: sprite batches and fonts that draw nothing.
-// DrawString prints "[x,y] text" to standard output whenever the text at a place changes, so a run can be
+// DrawString prints "[x,y] text" to standard output whenever the text the batch draws at a place changes, so a run can be
 // followed as text; fonts come from placeholder .spritefont files (only <Size> is read).
 using System;
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ namespace Microsoft.Xna.Framework.Graphics
     /// <summary>A sprite batch that draws nothing but reports changed text on standard output.</summary>
     public class SpriteBatch : IDisposable
     {
-        private static readonly Dictionary<(int, int), string> lastText = new Dictionary<(int, int), string>();
+        private readonly Dictionary<(int, int), string> lastText = new Dictionary<(int, int), string>();
 
         public SpriteBatch(GraphicsDevice graphicsDevice)
         {
