@@ -100,13 +100,5 @@ namespace Microsoft.Xna.Framework.Audio
         {
             State = SoundState.Stopped;
         }
-
-        public void Pause()
-        {
-            if (State == SoundState.Playing)
-            {
-                State = SoundState.Paused;
-            }
-        }
     }
 }

@@ -56,10 +56,6 @@ namespace Microsoft.Xna.Framework
         public int PreferredBackBufferHeight { get; set; }
         public GraphicsDevice GraphicsDevice { get; private set; }
 
-        public void ApplyChanges()
-        {
-        }
-
         internal void CreateDevice()
         {
             GraphicsDevice = new GraphicsDevice(PreferredBackBufferWidth, PreferredBackBufferHeight);

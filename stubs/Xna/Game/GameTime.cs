@@ -28,10 +28,6 @@ namespace Microsoft.Xna.Framework
         public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedRealTime { get; private set; }
         public TimeSpan TotalRealTime { get; private set; }
-        public bool IsRunningSlowly
-        {
-            get { return false; }
-        }
     }
 
     /// <summary>A component the game initialises.</summary>

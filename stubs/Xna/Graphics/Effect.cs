@@ -40,18 +40,11 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(Vector2 value) { this.value = value; }
         public void SetValue(Vector2[] value) { this.value = value.Clone(); }
         public void SetValue(Vector3 value) { this.value = value; }
-        public void SetValue(Vector4 value) { this.value = value; }
         public void SetValue(Matrix value) { this.value = value; }
         public void SetValue(Matrix[] value) { this.value = value.Clone(); }
         public void SetValue(Texture value) { this.value = value; }
 
         private T Get<T>() where T : struct => value is T v ? v : default(T);
-
-        public float GetValueSingle() => Get<float>();
-        public Vector2 GetValueVector2() => Get<Vector2>();
-        public Vector3 GetValueVector3() => Get<Vector3>();
-        public Matrix GetValueMatrix() => Get<Matrix>();
-        public Texture2D GetValueTexture2D() => value as Texture2D;
 
         public float[] GetValueSingleArray(int count)
         {

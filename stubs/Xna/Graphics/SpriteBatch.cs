@@ -22,12 +22,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public int LineSpacing { get; }
 
-        /// <summary>Approximate extent: 0.6 * size per character, one size high.</summary>
-        public Vector2 MeasureString(string text)
-        {
-            return new Vector2(text.Length * size * 0.6f, size);
-        }
-
         internal static SpriteFont FromFile(string path)
         {
             Match m = Regex.Match(File.ReadAllText(path), @"<Size>\s*([^<\s]+)\s*</Size>", RegexOptions.IgnoreCase);

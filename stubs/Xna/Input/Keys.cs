@@ -14,13 +14,6 @@ namespace Microsoft.Xna.Framework.Input
         Delete, Insert, Home, End, PageUp, PageDown
     }
 
-    /// <summary>State of a key.</summary>
-    public enum KeyState
-    {
-        Up,
-        Down
-    }
-
     /// <summary>State of a game pad button.</summary>
     public enum ButtonState
     {

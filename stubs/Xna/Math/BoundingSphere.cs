@@ -83,12 +83,6 @@ namespace Microsoft.Xna.Framework
             return new BoundingSphere(center, (float)Math.Sqrt(r2));
         }
 
-        public static BoundingSphere CreateFromBoundingBox(BoundingBox box)
-        {
-            Vector3 center = (box.Min + box.Max) * 0.5f;
-            return new BoundingSphere(center, Vector3.Distance(center, box.Max));
-        }
-
         public static BoundingSphere CreateMerged(BoundingSphere original, BoundingSphere additional)
         {
             float d = Vector3.Distance(original.Center, additional.Center);

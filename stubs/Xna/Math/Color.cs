@@ -38,10 +38,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public Color(Vector4 rgba) : this(rgba.X, rgba.Y, rgba.Z, rgba.W)
-        {
-        }
-
         private static byte ToByte(float value)
         {
             return (byte)Math.Round(MathHelper.Clamp(value, 0f, 1f) * 255f);
@@ -55,21 +51,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public static Color White { get { return new Color((byte)255, (byte)255, (byte)255, (byte)255); } }
         public static Color Black { get { return new Color((byte)0, (byte)0, (byte)0, (byte)255); } }
         public static Color Red { get { return new Color((byte)255, (byte)0, (byte)0, (byte)255); } }
-        public static Color Green { get { return new Color((byte)0, (byte)128, (byte)0, (byte)255); } }
-        public static Color Blue { get { return new Color((byte)0, (byte)0, (byte)255, (byte)255); } }
         public static Color Yellow { get { return new Color((byte)255, (byte)255, (byte)0, (byte)255); } }
-        public static Color Transparent { get { return new Color((byte)0, (byte)0, (byte)0, (byte)0); } }
-        public static Color CornflowerBlue { get { return new Color((byte)100, (byte)149, (byte)237, (byte)255); } }
-
-        public Vector3 ToVector3()
-        {
-            return new Vector3(r / 255f, g / 255f, b / 255f);
-        }
-
-        public Vector4 ToVector4()
-        {
-            return new Vector4(r / 255f, g / 255f, b / 255f, a / 255f);
-        }
 
         public static bool operator ==(Color x, Color y)
         {

@@ -97,15 +97,6 @@ namespace Microsoft.Xna.Framework
             return m;
         }
 
-        public static Matrix CreateRotationX(float radians)
-        {
-            float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
-            Matrix m = Identity;
-            m.M22 = c; m.M23 = s;
-            m.M32 = -s; m.M33 = c;
-            return m;
-        }
-
         public static Matrix CreateRotationY(float radians)
         {
             float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
@@ -113,26 +104,6 @@ namespace Microsoft.Xna.Framework
             m.M11 = c; m.M13 = -s;
             m.M31 = s; m.M33 = c;
             return m;
-        }
-
-        public static Matrix CreateRotationZ(float radians)
-        {
-            float c = (float)Math.Cos(radians), s = (float)Math.Sin(radians);
-            Matrix m = Identity;
-            m.M11 = c; m.M12 = s;
-            m.M21 = -s; m.M22 = c;
-            return m;
-        }
-
-        public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
-        {
-            float x = axis.X, y = axis.Y, z = axis.Z;
-            float c = (float)Math.Cos(angle), s = (float)Math.Sin(angle), t = 1f - c;
-            return new Matrix(
-                c + x * x * t, x * y * t + z * s, x * z * t - y * s, 0,
-                x * y * t - z * s, c + y * y * t, y * z * t + x * s, 0,
-                x * z * t + y * s, y * z * t - x * s, c + z * z * t, 0,
-                0, 0, 0, 1);
         }
 
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
@@ -204,35 +175,6 @@ namespace Microsoft.Xna.Framework
                 a.M41 * b.M12 + a.M42 * b.M22 + a.M43 * b.M32 + a.M44 * b.M42,
                 a.M41 * b.M13 + a.M42 * b.M23 + a.M43 * b.M33 + a.M44 * b.M43,
                 a.M41 * b.M14 + a.M42 * b.M24 + a.M43 * b.M34 + a.M44 * b.M44);
-        }
-
-        public static Matrix Invert(Matrix m)
-        {
-            // 2x2 minors of the upper two rows (s) and lower two rows (c), combined by Laplace expansion.
-            float s0 = m.M11 * m.M22 - m.M12 * m.M21, s1 = m.M11 * m.M23 - m.M13 * m.M21;
-            float s2 = m.M11 * m.M24 - m.M14 * m.M21, s3 = m.M12 * m.M23 - m.M13 * m.M22;
-            float s4 = m.M12 * m.M24 - m.M14 * m.M22, s5 = m.M13 * m.M24 - m.M14 * m.M23;
-            float c5 = m.M33 * m.M44 - m.M34 * m.M43, c4 = m.M32 * m.M44 - m.M34 * m.M42;
-            float c3 = m.M32 * m.M43 - m.M33 * m.M42, c2 = m.M31 * m.M44 - m.M34 * m.M41;
-            float c1 = m.M31 * m.M43 - m.M33 * m.M41, c0 = m.M31 * m.M42 - m.M32 * m.M41;
-            float inv = 1f / (s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0);
-            return new Matrix(
-                (m.M22 * c5 - m.M23 * c4 + m.M24 * c3) * inv,
-                (-m.M12 * c5 + m.M13 * c4 - m.M14 * c3) * inv,
-                (m.M42 * s5 - m.M43 * s4 + m.M44 * s3) * inv,
-                (-m.M32 * s5 + m.M33 * s4 - m.M34 * s3) * inv,
-                (-m.M21 * c5 + m.M23 * c2 - m.M24 * c1) * inv,
-                (m.M11 * c5 - m.M13 * c2 + m.M14 * c1) * inv,
-                (-m.M41 * s5 + m.M43 * s2 - m.M44 * s1) * inv,
-                (m.M31 * s5 - m.M33 * s2 + m.M34 * s1) * inv,
-                (m.M21 * c4 - m.M22 * c2 + m.M24 * c0) * inv,
-                (-m.M11 * c4 + m.M12 * c2 - m.M14 * c0) * inv,
-                (m.M41 * s4 - m.M42 * s2 + m.M44 * s0) * inv,
-                (-m.M31 * s4 + m.M32 * s2 - m.M34 * s0) * inv,
-                (-m.M21 * c3 + m.M22 * c1 - m.M23 * c0) * inv,
-                (m.M11 * c3 - m.M12 * c1 + m.M13 * c0) * inv,
-                (-m.M41 * s3 + m.M42 * s1 - m.M43 * s0) * inv,
-                (m.M31 * s3 - m.M32 * s1 + m.M33 * s0) * inv);
         }
 
         public static Matrix operator *(Matrix a, Matrix b)

@@ -99,25 +99,12 @@ namespace Microsoft.Xna.Framework
             return new Vector3(a.X > b.X ? a.X : b.X, a.Y > b.Y ? a.Y : b.Y, a.Z > b.Z ? a.Z : b.Z);
         }
 
-        public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
-        {
-            return value1 + (value2 - value1) * amount;
-        }
-
         public static Vector3 Transform(Vector3 position, Matrix m)
         {
             return new Vector3(
                 position.X * m.M11 + position.Y * m.M21 + position.Z * m.M31 + m.M41,
                 position.X * m.M12 + position.Y * m.M22 + position.Z * m.M32 + m.M42,
                 position.X * m.M13 + position.Y * m.M23 + position.Z * m.M33 + m.M43);
-        }
-
-        public static Vector3 TransformNormal(Vector3 normal, Matrix m)
-        {
-            return new Vector3(
-                normal.X * m.M11 + normal.Y * m.M21 + normal.Z * m.M31,
-                normal.X * m.M12 + normal.Y * m.M22 + normal.Z * m.M32,
-                normal.X * m.M13 + normal.Y * m.M23 + normal.Z * m.M33);
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)

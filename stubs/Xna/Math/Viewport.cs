@@ -15,11 +15,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public float MinDepth { get; set; }
         public float MaxDepth { get; set; }
 
-        public float AspectRatio
-        {
-            get { return Width / (float)Height; }
-        }
-
         public override string ToString()
         {
             return "{X:" + X + " Y:" + Y + " Width:" + Width + " Height:" + Height
