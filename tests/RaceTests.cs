@@ -88,6 +88,8 @@ namespace AlienRacer1.Tests
                     run.Hold("Up", 1);
                 }
                 Assert.False(box.Visible || box.Enabled);
+                // On the way the car was driven through the three start/finish boxes: lap 1.
+                Assert.Equal(1, player.hud.Lap);
                 Assert.Contains(player.gainedItem, new[] { "egg", "speedUp", "bubble" });
                 Assert.NotNull(player.hud.gainedItemTex);
 
