@@ -101,6 +101,11 @@ namespace AlienRacer1.Tests
                 Assert.False(behindFirst.Culled[1]);
                 Assert.False(run.Items["itembox0"].Culled[0]);
                 Assert.True(run.Items["itembox0"].Culled[1]);
+                // A car moves in the tree: far up the start straight, car 1 is in front of its own camera and
+                // behind camera 2.
+                run.Place(run.Players[0], -600, -400);
+                Assert.False(run.Items["car0"].Culled[0]);
+                Assert.True(run.Items["car0"].Culled[1]);
 
                 // Terrain vertex (90, 203) lies under itembox3, vertex (10, 10) in the far corner behind camera 2.
                 int underBox = 90 + 203 * 257;

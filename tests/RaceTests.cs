@@ -158,8 +158,9 @@ namespace AlienRacer1.Tests
             {
                 Player back = run.Players[0], front = run.Players[1];
                 run.Ticks(GameRun.Countdown);
-                back.Car.setOnCheckpoint(Matrix.CreateTranslation(-600, 0, 10));
-                front.Car.setOnCheckpoint(Matrix.CreateTranslation(-600, 0, 5));
+                // Far up the start straight, away from where the cars were first placed in the quadtree.
+                back.Car.setOnCheckpoint(Matrix.CreateTranslation(-600, 0, -400));
+                front.Car.setOnCheckpoint(Matrix.CreateTranslation(-600, 0, -405));
                 back.Speed = 10;
                 front.Speed = 0;
                 run.Ticks(1);

@@ -248,11 +248,11 @@ namespace AlienRacer1.Collision.Quadtree
                     addObjectsToQuadtree(node.RIGHTDOWN, sceneObject);
 
                 }
-                // This runs after the recursion. For a car, the QuadNode left behind is therefore
-                // set by the outermost containing call of this walk.
+                // This runs after the recursion, so a car's QuadNode is the deepest node that
+                // contains it, and the car is listed once among the moving objects.
                 node.SceneObjects = sceneObject;
 
-                if (sceneObject as Car != null)
+                if (sceneObject as Car != null && ((Car)sceneObject).QuadNode == null)
                 {
                     ((Car)sceneObject).QuadNode = node;
                     this.dynamicObjects.Add((Car)sceneObject);
@@ -338,8 +338,8 @@ namespace AlienRacer1.Collision.Quadtree
         }
 
         /// <summary>
-        /// A car is re-placed only after its sphere leaves its current node. The search then starts
-        /// again from the root.
+        /// A car is re-placed only after its sphere leaves its current node: it is taken out of that
+        /// node and the nodes above it, and the search starts again from the root.
         /// </summary>
         private void updateMovingObjects()
         {
@@ -347,8 +347,13 @@ namespace AlienRacer1.Collision.Quadtree
             {
                 foreach (Car car in dynamicObjects)
                 {
-                    if (!(car.QuadNode.BoundBox.Contains(((CarBoundingVolume)car.BoundingVolume).GLBoundSphere.BoundSphere) == ContainmentType.Contains))
+                    if (car.QuadNode == null || !(car.QuadNode.BoundBox.Contains(((CarBoundingVolume)car.BoundingVolume).GLBoundSphere.BoundSphere) == ContainmentType.Contains))
                     {
+                        for (QuadtreeNode node = car.QuadNode; node != null; node = node.PARENT)
+                        {
+                            node.GetSceneObjects.Remove(car);
+                        }
+                        car.QuadNode = null;
                         updateCarPos(rootNode, car);
                     }
                 }
@@ -356,9 +361,8 @@ namespace AlienRacer1.Collision.Quadtree
         }
 
         /// <summary>
-        /// Each containing level removes the car from its current node and takes it, deepest first.
-        /// The last assignment is therefore made by the outermost call. A car outside the node
-        /// passed in is left untouched.
+        /// Every containing level takes the car, deepest first, and the deepest becomes its QuadNode.
+        /// A car outside the node passed in is left untouched.
         /// </summary>
         private void updateCarPos(QuadtreeNode node, Car car)
         {
@@ -372,9 +376,11 @@ namespace AlienRacer1.Collision.Quadtree
                     updateCarPos(node.RIGHTDOWN, car);
 
                 }
-                car.QuadNode.GetSceneObjects.Remove(car);
                 node.SceneObjects = car;
-                car.QuadNode = node;
+                if (car.QuadNode == null)
+                {
+                    car.QuadNode = node;
+                }
             }
         }
 
