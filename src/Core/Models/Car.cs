@@ -246,8 +246,8 @@ namespace AlienRacer1.Core.Models
                 position += collisionMove;
                 collisionMove = Vector3.Zero;
                 keepOnTerrain();
+                place();
             }
-            place();
             base.Update(gameTime);
         }
 
