@@ -19,6 +19,7 @@ namespace AlienRacer1.Logic
         private const float eggSeconds = 3;
 
         private SpriteBatch sprite;
+        private FpsCounter fpsCounter;
         private SpriteFont font;
         private Texture2D eggTex;
         private int lap;
@@ -80,6 +81,7 @@ namespace AlienRacer1.Logic
             : base(game)
         {
             sprite = game.Services.GetService(typeof(SpriteBatch)) as SpriteBatch;
+            fpsCounter = game.Services.GetService(typeof(FpsCounter)) as FpsCounter;
             font = game.Content.Load<SpriteFont>("Fonts\\hudFont");
             bigFont = game.Content.Load<SpriteFont>("Fonts\\bigFont");
             itemPreviewBox = game.Content.Load<Texture2D>("Texture\\itemPreviewBox");
@@ -148,7 +150,6 @@ namespace AlienRacer1.Logic
             {
                 sprite.Draw(gainedItemTex, new Rectangle(itemFrame.X + 8, itemFrame.Y + 8, 64, 64), Color.White);
             }
-            FpsCounter fpsCounter = Game.Services.GetService(typeof(FpsCounter)) as FpsCounter;
             if (fpsCounter.drawFps)
             {
                 sprite.DrawString(font, "FPS " + Math.Round(fpsCounter.FramesPerSecond),

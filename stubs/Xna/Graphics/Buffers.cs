@@ -1,75 +1,45 @@
 // Stand-in for XNA Framework 3.1: vertex/index buffers and vertex declarations.
-// Nothing goes to a GPU: buffers keep a reference to the data set on them, declarations keep their elements.
-using System;
-
+// Nothing goes to a GPU, so buffers, elements and declarations hold nothing.
 namespace Microsoft.Xna.Framework.Graphics
 {
-    /// <summary>A vertex buffer that keeps the array set on it.</summary>
+    /// <summary>A vertex buffer; its data goes nowhere.</summary>
     public class VertexBuffer
     {
-        internal readonly int SizeInBytes;
-        internal Array Data;
-
         public VertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage)
         {
-            SizeInBytes = sizeInBytes;
         }
 
         public void SetData<T>(T[] data) where T : struct
         {
-            Data = data;
         }
     }
 
-    /// <summary>An index buffer that keeps the array set on it.</summary>
+    /// <summary>An index buffer; its data goes nowhere.</summary>
     public class IndexBuffer
     {
-        internal readonly int SizeInBytes;
-        internal readonly IndexElementSize ElementSize;
-        internal Array Data;
-
         public IndexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage, IndexElementSize elementSize)
         {
-            SizeInBytes = sizeInBytes;
-            ElementSize = elementSize;
         }
 
         public void SetData<T>(T[] data) where T : struct
         {
-            Data = data;
         }
     }
 
     /// <summary>One element of a vertex format.</summary>
     public struct VertexElement
     {
-        internal readonly short Stream;
-        internal readonly short Offset;
-        internal readonly VertexElementFormat Format;
-        internal readonly VertexElementMethod Method;
-        internal readonly VertexElementUsage Usage;
-        internal readonly byte UsageIndex;
-
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod,
             VertexElementUsage elementUsage, byte usageIndex)
         {
-            Stream = stream;
-            Offset = offset;
-            Format = elementFormat;
-            Method = elementMethod;
-            Usage = elementUsage;
-            UsageIndex = usageIndex;
         }
     }
 
     /// <summary>A vertex format made of elements.</summary>
     public class VertexDeclaration
     {
-        internal readonly VertexElement[] Elements;
-
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
         {
-            Elements = elements;
         }
     }
 
