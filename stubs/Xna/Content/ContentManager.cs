@@ -55,6 +55,7 @@ namespace Microsoft.Xna.Framework.Content
             if (type == typeof(Texture2D))
             {
                 asset = Texture2D.FromFile(Device(), file);
+                ((Texture2D)asset).AssetName = assetName;
             }
             else if (type == typeof(Model))
             {
@@ -70,7 +71,7 @@ namespace Microsoft.Xna.Framework.Content
             }
             else
             {
-                asset = SoundEffect.FromFile(file);
+                asset = new SoundEffect();
             }
             loaded[key] = asset;
             return (T)asset;

@@ -102,6 +102,7 @@ namespace Microsoft.Xna.Framework
             GameTime time = new GameTime(totalGameTime, TargetElapsedTime, totalGameTime, TargetElapsedTime);
             Update(time);
             Draw(time);
+            SpriteBatch.frames++;
         }
 
         /// <summary>Starts the standard-input reader and ticks in real time until Exit is called.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for XNA Framework 3.1: sprite batches and fonts that draw nothing.
-// DrawString prints "[x,y] text" to standard output whenever the text the batch draws at a place changes, so a run can be
-// followed as text; fonts come from placeholder .spritefont files (only <Size> is read).
+// DrawString prints "[x,y] text", and Draw "[x,y] asset name" for a texture loaded by the content manager, to standard
+// output whenever what the batch draws at a place changes or reappears after a frame without it, so a run can be followed
+// as text; fonts come from placeholder .spritefont files (only <Size> is read).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -34,10 +35,13 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    /// <summary>A sprite batch that draws nothing but reports changed text on standard output.</summary>
+    /// <summary>A sprite batch that draws nothing but reports changed text and pictures on standard output.</summary>
     public class SpriteBatch : IDisposable
     {
-        private readonly Dictionary<(int, int), string> lastText = new Dictionary<(int, int), string>();
+        /// <summary>The frames ended so far; Game.Tick counts them.</summary>
+        internal static int frames;
+
+        private readonly Dictionary<(int, int, bool), (string Shown, int Frame)> lastShown = new Dictionary<(int, int, bool), (string Shown, int Frame)>();
 
         public SpriteBatch(GraphicsDevice graphicsDevice)
         {
@@ -60,27 +64,40 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
         {
+            Show(texture.AssetName, destinationRectangle.X, destinationRectangle.Y, true);
         }
 
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
         {
+            Show(texture.AssetName, destinationRectangle.X, destinationRectangle.Y, true);
         }
 
         public void Draw(Texture2D texture, Vector2 position, Color color)
         {
+            Show(texture.AssetName, position.X, position.Y, true);
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
         {
-            var place = ((int)Math.Round(position.X, MidpointRounding.AwayFromZero), (int)Math.Round(position.Y, MidpointRounding.AwayFromZero));
-            lock (lastText)
+            Show(text, position.X, position.Y, false);
+        }
+
+        // Prints what is shown at a place unless the same was shown there in this frame or the one before.
+        private void Show(string shown, float x, float y, bool picture)
+        {
+            if (shown == null)
             {
-                string previous;
-                if (!lastText.TryGetValue(place, out previous) || previous != text)
+                return;
+            }
+            var place = ((int)Math.Round(x, MidpointRounding.AwayFromZero), (int)Math.Round(y, MidpointRounding.AwayFromZero), picture);
+            lock (lastShown)
+            {
+                (string Shown, int Frame) previous;
+                if (!lastShown.TryGetValue(place, out previous) || previous.Shown != shown || previous.Frame < frames - 1)
                 {
-                    lastText[place] = text;
-                    Console.WriteLine("[" + place.Item1 + "," + place.Item2 + "] " + text);
+                    Console.WriteLine("[" + place.Item1 + "," + place.Item2 + "] " + shown);
                 }
+                lastShown[place] = (shown, frames);
             }
         }
 

@@ -65,6 +65,9 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Width => width;
         public int Height => height;
 
+        /// <summary>The name the texture was loaded by through the content manager, else null.</summary>
+        internal string AssetName { get; set; }
+
         // Blank textures allocate their pixels only when first read or written.
         private Color[] Pixels => pixels ?? (pixels = new Color[width * height]);
 
