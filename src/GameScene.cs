@@ -55,6 +55,7 @@ namespace AlienRacer1
 
         SpriteBatch blurSprite;
         bool motionBlur;
+        Bloom effect_bloom;
 
         //Quadtree
         Quadtree quadtree;
@@ -273,6 +274,7 @@ namespace AlienRacer1
             lastScreen = new Texture2D[playerCount];
 
             blurSprite = Game.Services.GetService(typeof(SpriteBatch)) as SpriteBatch; ;
+            effect_bloom = new Bloom(this.Game, defaultViewport, sceneTarget);
             testTex = Game.Content.Load<Texture2D>("Texture/terrTex1");
 
 
@@ -700,7 +702,7 @@ namespace AlienRacer1
                  }
              }
 
-            if (motionBlur)
+            if (motionBlur && !wireFrame)
             {
                 // When blurring, the scene goes to an off-screen target first. MotionBlur then
                 // composes it into sceneTarget.
@@ -784,9 +786,8 @@ namespace AlienRacer1
             if (bloomActivated && !wireFrame)
             {
                 device.Viewport = defaultViewport;
-                // A new Bloom object is built every frame and applied to sceneTarget over the full
-                // screen.
-                Bloom effect_bloom = new Bloom(this.Game, defaultViewport, sceneTarget);
+                // The Bloom object built in LoadContent, with its render targets, is applied to
+                // sceneTarget over the full screen.
                 effect_bloom.ApplyEffect();
             }
         }

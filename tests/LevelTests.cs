@@ -1,6 +1,7 @@
 using System.Linq;
 using AlienRacer1.Collision;
 using AlienRacer1.Collision.Geometry;
+using AlienRacer1.Collision.Quadtree;
 using AlienRacer1.Core.Models;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -44,6 +45,14 @@ namespace AlienRacer1.Tests
                 BoundingSphere box = ((GBoundingSphere)run.Items["itembox0"].BoundingVolume).BoundSphere;
                 Assert.Equal(new Vector3(-600, 13, -300), box.Center);
                 Assert.Equal(new Vector3(-600, 10, 0), ((Decoration)run.Items["startline"]).worldMatrix.Translation);
+
+                // A tenth-based block size still gives each row of the height map its 257 vertices.
+                Terrain fine = new Terrain(run.Game, "Maps\\heightmap", "Maps\\areamap", 0.1f, 0.5f,
+                    new[] { "Texture\\terrTex1", "Texture\\terrTex2", "Texture\\terrTex3", "Texture\\terrTex4", "Texture\\terrAlpha" },
+                    new[] { new Vector3[2], new Vector3[2], new Vector3[2] });
+                fine.Initialize();
+                Assert.Equal(-12.8f, fine.TerrMeshVertices[257].Position.X, 2);
+                Assert.Equal(12.8f, fine.TerrMeshVertices[257 * 257 - 1].Position.Z, 2);
 
                 Assert.False(run.Items["coordsys"].Visible);
                 run.Hold("K", 1);
@@ -110,11 +119,28 @@ namespace AlienRacer1.Tests
                 // Terrain vertex (90, 203) lies under itembox3, vertex (10, 10) in the far corner behind camera 2.
                 int underBox = 90 + 203 * 257;
                 int farCorner = 10 + 10 * 257;
-                int[] second = run.Terrain.meshQuadIndices[1].Take(run.Terrain.currCount).ToArray();
+                int[] first = run.Terrain.meshQuadIndices[0].Take(run.Terrain.currCount[0]).ToArray();
+                int[] second = run.Terrain.meshQuadIndices[1].Take(run.Terrain.currCount[1]).ToArray();
                 Assert.Contains(underBox, second);
                 Assert.DoesNotContain(farCorner, second);
                 Assert.DoesNotContain(underBox, run.Terrain.meshQuadIndices[0]);
-                Assert.True(run.Terrain.currCount < 256 * 256 * 6);
+                Assert.Contains(farCorner, first);
+                Assert.True(run.Terrain.currCount[1] < 256 * 256 * 6);
+
+                // With level of detail on, flat runs of cells are merged into fewer triangles, each still joining
+                // neighbouring rows of vertices, and the nodes' boxes take in the heights under them.
+                Quadtree quadtree = GameRun.Field<Quadtree>(run.Scene, "quadtree");
+                quadtree.LODOn = true;
+                run.Ticks(1);
+                int[] lod = run.Terrain.meshQuadIndices[0].Take(run.Terrain.currCount[0]).ToArray();
+                Assert.True(lod.Length < first.Length * 2 / 3);
+                for (int i = 0; i < lod.Length; i += 3)
+                {
+                    int[] rows = { lod[i] / 257, lod[i + 1] / 257, lod[i + 2] / 257 };
+                    Assert.Equal(1, rows.Max() - rows.Min());
+                }
+                BoundingBox root = GameRun.Field<QuadtreeNode>(quadtree, "rootNode").BoundBoxLOD;
+                Assert.InRange(run.Terrain.getTerrainHeight(Vector3.Zero), root.Min.Y, root.Max.Y);
             }
         }
     }

@@ -140,10 +140,10 @@ namespace AlienRacer1.Tests
                 run.Hold("Two.RightTrigger", 120);
                 Assert.Equal(held, opponent.Car.Position);
 
-                // With the only opponent in a bubble already, the user's own bubble catches the user.
+                // With the only opponent in a bubble already, the user's own bubble holds nobody.
                 user.gainedItem = "bubble";
                 run.Hold("Space", 1);
-                Assert.True(user.inBubble);
+                Assert.False(user.inBubble || user.immobilized);
 
                 run.Hold("Two.RightTrigger", 70);
                 Assert.False(opponent.inBubble || opponent.immobilized);
@@ -164,10 +164,10 @@ namespace AlienRacer1.Tests
                 back.Speed = 10;
                 front.Speed = 0;
                 run.Ticks(1);
-                Assert.NotEqual(0, front.Speed);
-                Assert.NotEqual(9.9f, back.Speed);
-                // Momentum is kept: the speeds add up to the 9.9 the back car had in this frame.
-                Assert.Equal(9.9f, back.Speed + front.Speed, 3);
+                // One bump for the pair, with restitution 0.8: the back car keeps a tenth of the 9.9 it had in this
+                // frame and the front car takes the rest.
+                Assert.Equal(0.99f, back.Speed, 3);
+                Assert.Equal(8.91f, front.Speed, 3);
                 float before = Vector3.Distance(back.Car.Position, front.Car.Position);
                 run.Ticks(1);
                 Assert.True(Vector3.Distance(back.Car.Position, front.Car.Position) > before + 3);

@@ -114,6 +114,21 @@ namespace AlienRacer1.Tests
                 Assert.Equal(1, blur.Parameters["SampleWeights"].GetValueSingleArray(15).Sum(), 4);
                 Assert.Equal(1280, run.Game.GraphicsDevice.Viewport.Width);
                 Assert.Equal(720, run.Game.GraphicsDevice.Viewport.Height);
+
+                // The skydome keeps one vertex declaration from frame to frame.
+                GameTime time = new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero);
+                run.Items["skydome"].Draw(time);
+                VertexDeclaration declaration = run.Game.GraphicsDevice.VertexDeclaration;
+                run.Items["skydome"].Draw(time);
+                Assert.Same(declaration, run.Game.GraphicsDevice.VertexDeclaration);
+
+                // In wireframe, with motion blur still on, the frame is drawn straight to the scene target and the
+                // scene's depth buffer stays its own.
+                run.Hold("F3", 2);
+                Assert.True(run.Players[0].Car.MotionBlur);
+                Assert.Same(GameRun.Field<RenderTarget2D>(run.Scene, "sceneTarget"), run.Game.GraphicsDevice.GetRenderTarget(0));
+                Assert.NotSame(GameRun.Field<DepthStencilBuffer>(run.Scene, "stencil_blur"),
+                    GameRun.Field<DepthStencilBuffer>(run.Scene, "stencil_scene"));
             }
         }
 

@@ -70,6 +70,11 @@ namespace AlienRacer1.Collision
                     {
                         carsCollided.Add(player[i]);
                         handleCarCollision(carsCollided);
+                        // The cars of this bump are not met again by the players after this one.
+                        foreach (Player p in carsCollided)
+                        {
+                            itemColliding.Add("car" + p.PlayerNumber);
+                        }
                     }
                 }
             }
@@ -80,14 +85,14 @@ namespace AlienRacer1.Collision
 
         /// <summary>
         /// The calling player is last in the list, so pairs run as a ring: with [A, B, self] the
-        /// pairs are self-A, A-B, then B-self.
+        /// pairs are self-A, A-B, then B-self. With [A, self] the one pair is self-A.
         /// </summary>
         private static void handleCarCollision(List<AlienRacer1.Logic.Player> players)
         {
             float COEFF_COLLISION = 0.8f;
 
             AlienRacer1.Logic.Player car1 = players.Last();
-            foreach (AlienRacer1.Logic.Player car2 in players)
+            foreach (AlienRacer1.Logic.Player car2 in players.Take(players.Count == 2 ? 1 : players.Count))
             {
                 float v1_0 = car1.Speed;
                 float m1 = car1.carPhysics.CarMass;

@@ -742,12 +742,15 @@ namespace AlienRacer1.Logic
                         speed = car.highspeed * 2;
                         break;
                     case "bubble": //bubble activation
-                        // If no other player can be picked, this returns the user's own index, so
-                        // the user ends up in the bubble.
+                        // If no other player can be picked, this returns the user's own index, and
+                        // the bubble holds nobody.
                         int playerIndex = GetNextPlayer(); //Finds the player to dispose in a bubble
-                        multiPlayer[playerIndex].immobilized = true;
-                        multiPlayer[playerIndex].inBubble = true;
-                        multiPlayer[playerIndex].Car.firstFrameInBubble = true;
+                        if (playerIndex != playerNumber)
+                        {
+                            multiPlayer[playerIndex].immobilized = true;
+                            multiPlayer[playerIndex].inBubble = true;
+                            multiPlayer[playerIndex].Car.firstFrameInBubble = true;
+                        }
                         break;
                 }
                 // An item can be used only once. Holding the button afterwards does nothing until

@@ -333,8 +333,8 @@ namespace AlienRacer1.Collision.Quadtree
             //Gather all indices that will be rendered considering level of detail and culling for current camera
             nextIdxToRender = 0;
             collectAllIndicesToRender(rootNode, cameraIndex);
-            // currCount is the number of indices written into this camera's array.
-            terrain.currCount = nextIdxToRender;
+            // currCount holds, for each camera, the number of indices written into its array.
+            terrain.currCount[cameraIndex] = nextIdxToRender;
         }
 
         /// <summary>
@@ -714,7 +714,7 @@ namespace AlienRacer1.Collision.Quadtree
                         else
                             node.StitchedIdx = TerrainStitching.NONE;
                     }
-                    else if (node.AdjSOUTH == null)
+                    else if (node.AdjWEST == null)
                     {
                         if (node.AdjEAST.Status < NodeStatus.Leaf)
                         {

@@ -268,10 +268,12 @@ namespace AlienRacer1.Collision.Quadtree
                     nodeIndicesAll[idx++] = val + mapWidth;
                     nodeIndicesAll[idx++] = val;
 
-                    //find height min
-                    minHeight = MathHelper.Min(minHeight, vertices[val].Position.Y);
-                    //find height max
-                    maxHeight = MathHelper.Max(maxHeight, vertices[val].Position.Y);
+                    //find height min and max over the cell's four corners
+                    for (int k = idx - 6; k < idx; k++)
+                    {
+                        minHeight = MathHelper.Min(minHeight, vertices[nodeIndicesAll[k]].Position.Y);
+                        maxHeight = MathHelper.Max(maxHeight, vertices[nodeIndicesAll[k]].Position.Y);
+                    }
                 }
             }
 
@@ -317,10 +319,10 @@ namespace AlienRacer1.Collision.Quadtree
                         {
                             bool equalNormal = false;
 
-                            if (vertices[j + i].Position.Y > nodeMaxHeight)
-                                nodeMaxHeight = vertices[j + i].Position.Y;
-                            else if (vertices[j + i].Position.Y < nodeMinHeight)
-                                nodeMinHeight = vertices[j + i].Position.Y;
+                            if (vertices[j + i * mapHeight].Position.Y > nodeMaxHeight)
+                                nodeMaxHeight = vertices[j + i * mapHeight].Position.Y;
+                            if (vertices[j + i * mapHeight].Position.Y < nodeMinHeight)
+                                nodeMinHeight = vertices[j + i * mapHeight].Position.Y;
 
                             //default mesh -> no stitching
                             if (q == 0)
@@ -335,8 +337,8 @@ namespace AlienRacer1.Collision.Quadtree
                             {
                                 Vector3 normalLeft = vertices[j + (i) * mapHeight].Normal;
                                 Vector3 normalRight = vertices[j + (i + stepSize) * mapHeight].Normal;
-                                Vector3 leftUp = vertices[Math.Abs(j + (i))].Position;
-                                Vector3 leftDown = vertices[Math.Abs(j + (i + stepSize))].Position;
+                                Vector3 leftUp = vertices[Math.Abs(j + (i) * mapHeight)].Position;
+                                Vector3 leftDown = vertices[Math.Abs(j + (i + stepSize) * mapHeight)].Position;
                                 Vector3 rightUp = vertices[Math.Abs(j + stepSize + (i) * mapHeight)].Position - leftUp;
                                 rightUp.Normalize();
                                 Vector3 rightDown = vertices[Math.Abs(j + stepSize + (i + stepSize) * mapHeight)].Position - leftDown;
@@ -359,7 +361,7 @@ namespace AlienRacer1.Collision.Quadtree
                                         // the run ends spans from lastX to the cell before j.
                                         startTriangleStrip = true;
                                         lastX = j;
-                                        currentNormal = vertices[j + i + stepSize].Normal;
+                                        currentNormal = vertices[j + i * mapHeight + stepSize].Normal;
                                     }
                                 }
                                 else
@@ -374,7 +376,7 @@ namespace AlienRacer1.Collision.Quadtree
                                         nodeIndicesInstance.Add(Math.Abs(j - stepSize + (i + stepSize) * mapHeight));
                                         nodeIndicesInstance.Add(Math.Abs(j - stepSize + (i) * mapHeight));
                                         nodeIndicesInstance.Add(Math.Abs((lastX) + (i + stepSize) * mapHeight));
-                                        nodeIndicesInstance.Add(Math.Abs(j - stepSize + i + stepSize));
+                                        nodeIndicesInstance.Add(Math.Abs(j - stepSize + (i + stepSize) * mapHeight));
                                         nodeIndicesInstance.Add(Math.Abs(lastX + (i) * mapHeight));
 
                                         VertexTerrain v1 = vertices[Math.Abs(j + (i) * mapHeight)];
@@ -391,14 +393,14 @@ namespace AlienRacer1.Collision.Quadtree
                                         if (hightDiffTrans1 < hightDiffTrans2)
                                         {
                                             //first triangle
-                                            nodeIndicesInstance.Add(Math.Abs(j + i) * mapHeight);
+                                            nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
                                             nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize) * mapHeight));
                                             nodeIndicesInstance.Add(Math.Abs(j + stepSize + i * mapHeight));
 
                                             //second triangle
                                             nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize) * mapHeight));
                                             nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize) * mapHeight));
-                                            nodeIndicesInstance.Add(Math.Abs(j + i) * mapHeight);
+                                            nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
                                         }
                                         else
                                         {
@@ -420,16 +422,16 @@ namespace AlienRacer1.Collision.Quadtree
                                         nodeIndicesInstance.Add(Math.Abs(j - stepSize + stepSize + (i + stepSize) * mapHeight));
                                         nodeIndicesInstance.Add(Math.Abs(j - stepSize + stepSize + i * mapHeight));
 
-                                        currentNormal = vertices[j + i + stepSize].Normal;
+                                        currentNormal = vertices[j + i * mapHeight + stepSize].Normal;
                                     }
                                     else
                                     {
-                                        currentNormal = vertices[j + i + stepSize].Normal;
+                                        currentNormal = vertices[j + i * mapHeight + stepSize].Normal;
 
-                                        VertexTerrain v1 = vertices[Math.Abs((j + (i)))];
-                                        VertexTerrain v2 = vertices[Math.Abs((j + stepSize + (i)))];
-                                        VertexTerrain v3 = vertices[Math.Abs((j + (i + stepSize)))];
-                                        VertexTerrain v4 = vertices[Math.Abs((j + stepSize + (i + stepSize)))];
+                                        VertexTerrain v1 = vertices[Math.Abs((j + (i) * mapHeight))];
+                                        VertexTerrain v2 = vertices[Math.Abs((j + stepSize + (i) * mapHeight))];
+                                        VertexTerrain v3 = vertices[Math.Abs((j + (i + stepSize) * mapHeight))];
+                                        VertexTerrain v4 = vertices[Math.Abs((j + stepSize + (i + stepSize) * mapHeight))];
 
                                         //find smoother triangle strip order
                                         float hightDiffTrans1 = Math.Abs(v1.Position.Y - v4.Position.Y);
@@ -437,26 +439,26 @@ namespace AlienRacer1.Collision.Quadtree
                                         if (hightDiffTrans1 < hightDiffTrans2)
                                         {
                                             //first triangle
-                                            nodeIndicesInstance.Add(Math.Abs(j + i));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i));
+                                            nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i * mapHeight));
 
                                             //second triangle
-                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + i));
+                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
                                         }
                                         else
                                         {
                                             //first triangle
-                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i));
-                                            nodeIndicesInstance.Add(Math.Abs(j + i));
+                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
 
                                             //second triangle
-                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize)));
-                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i));
+                                            nodeIndicesInstance.Add(Math.Abs(j + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + (i + stepSize) * mapHeight));
+                                            nodeIndicesInstance.Add(Math.Abs(j + stepSize + i * mapHeight));
                                         }
                                     }
                                 }

@@ -88,7 +88,7 @@ namespace AlienRacer1.Core.Effects
             SetEffectParameters(effect_combine);
             // The effect passes begin inside the sprite batch, so its pixel shader replaces the
             // default one for the full-screen quad.
-            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_combine.Begin();
             effect_combine.CurrentTechnique.Passes[0].Begin();
             sprite.Draw(backBuffer_resolved, new Rectangle(0, 0, device.Viewport.Width, device.Viewport.Height), Color.White);
@@ -103,7 +103,7 @@ namespace AlienRacer1.Core.Effects
             // The step is one texel of the small target vertically, for example 1/180 at 720
             // pixels high.
             SetOffsetsAndWeigths(0, 1.0f / renderTarget1.Height);
-            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_gaussianBlur.Begin();
             effect_gaussianBlur.CurrentTechnique.Passes[0].Begin();
             sprite.Draw(renderTarget2.GetTexture(), new Rectangle(0, 0, device.Viewport.Width, device.Viewport.Height), Color.White);
@@ -118,7 +118,7 @@ namespace AlienRacer1.Core.Effects
             // The step is one texel horizontally. Both targets have the same size, so taking
             // renderTarget1's width is equivalent.
             SetOffsetsAndWeigths(1.0f / renderTarget1.Width, 0);
-            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_gaussianBlur.Begin();
             effect_gaussianBlur.CurrentTechnique.Passes[0].Begin();
             sprite.Draw(renderTarget1.GetTexture(), new Rectangle(0, 0, device.Viewport.Width, device.Viewport.Height), Color.White);
@@ -131,7 +131,7 @@ namespace AlienRacer1.Core.Effects
         {
             device.SetRenderTarget(0, renderTarget1);
             SetEffectParameters(effect_extract);
-            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_extract.Begin();
             effect_extract.CurrentTechnique.Passes[0].Begin();
             sprite.Draw(backBuffer_resolved, new Rectangle(0, 0, device.Viewport.Width, device.Viewport.Height), Color.White);

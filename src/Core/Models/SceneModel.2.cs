@@ -166,7 +166,7 @@ namespace AlienRacer1.Core.Models
 
                     effect.texture.SetValue(texture);
                     if (shadowMap != null)
-                        effect.shadowMap.SetValue(effect.ShadowMap);
+                        effect.shadowMap.SetValue(shadowMap);
 
                     effect.directionOfLight.SetValue(cameras[player].DirectLight);
                     effect.cameraPosition.SetValue(cameras[player].Position);

@@ -16,6 +16,7 @@ namespace AlienRacer1.Core.Models
         private Matrix transformMatrix;
         private Matrix modelMatrix;
         private float rotateY;
+        private VertexDeclaration vertexDeclaration;
 
         /// <summary>
         /// Set the matrix that keeps track of the new modelinformation (Rotation or moving)
@@ -60,6 +61,7 @@ namespace AlienRacer1.Core.Models
            
             skydome = Game.Content.Load<Model>(this.skydomeFile);
             skydomeTex = Game.Content.Load<Texture2D>(this.skydomeTexFile);
+            vertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionColor.VertexElements);
 
             base.LoadContent();
         }
@@ -90,7 +92,7 @@ namespace AlienRacer1.Core.Models
         /// <param name="gameTime"></param>
         public override void Draw(GameTime gameTime)
         {
-            GraphicsDevice.VertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionColor.VertexElements);
+            GraphicsDevice.VertexDeclaration = vertexDeclaration;
             // With the depth buffer off, the dome never hides geometry drawn after it. It is
             // switched back on after drawing.
             GraphicsDevice.RenderState.DepthBufferEnable = false;

@@ -66,7 +66,7 @@ namespace AlienRacer1.Core.Models
 
         public int[][] meshQuadIndices;
 
-        public int currCount;
+        public int[] currCount;
         /// <summary>
         /// mesh x-größe
         /// </summary>
@@ -403,6 +403,7 @@ namespace AlienRacer1.Core.Models
             indexBuff = new IndexBuffer(GraphicsDevice, triangleCount * 3 * sizeof(int), BufferUsage.WriteOnly, IndexElementSize.ThirtyTwoBits);
             indexBuff.SetData<int>(meshIndices);
             meshQuadIndices = new int[texCams.Length][];
+            currCount = new int[texCams.Length];
             for(int i = 0 ; i < texCams.Length; i++)
                 meshQuadIndices[i] = new int[triangleCount * 3];
             // The vertices are built after the indices because normals are summed over the index
@@ -454,11 +455,11 @@ namespace AlienRacer1.Core.Models
             
             // Loop through the grid and calc the position of each vertex
             int count = 0;
-            // Stepping by block size walks the same grid as the image rows; float rounding in the
-            // step can make the loops run one vertex short or long, and count must end at
-            // vXCount*vZCount.
-            for (float z = -this.meshDepthHalf; z <= this.meshDepthHalf; z += terrBlockSize)
-                for (float x = -this.meshWidthHalf; x <= this.meshWidthHalf; x += terrBlockSize)
+            // Stepping by block size walks the same grid as the image rows. The bounds allow half a
+            // block over the edge, so float rounding in the step neither drops nor adds a vertex
+            // and count ends at vXCount*vZCount.
+            for (float z = -this.meshDepthHalf; z <= this.meshDepthHalf + terrBlockSize * 0.5f; z += terrBlockSize)
+                for (float x = -this.meshWidthHalf; x <= this.meshWidthHalf + terrBlockSize * 0.5f; x += terrBlockSize)
                 {
                     // Get the color value (grayscale)
                     float height = heightMap[count].R * terrHeight;
@@ -486,10 +487,10 @@ namespace AlienRacer1.Core.Models
             float uTexIncrementPerBlock = (float)1 / (float)(vXCount - 1);
             float vTexIncrementPerBlock = (float)1 / (float)(vZCount - 1);
             int i = 0;
-            for (float z = -this.meshDepthHalf; z <= this.meshDepthHalf; z += terrBlockSize)
+            for (float z = -this.meshDepthHalf; z <= this.meshDepthHalf + terrBlockSize * 0.5f; z += terrBlockSize)
             {
                 u = 0.0f;
-                for (float x = -this.meshWidthHalf; x <= this.meshWidthHalf; x += terrBlockSize)
+                for (float x = -this.meshWidthHalf; x <= this.meshWidthHalf + terrBlockSize * 0.5f; x += terrBlockSize)
                 {
                     meshVert[i].TextureCoordinate = new Vector2(u, v);
                     u += uTexIncrementPerBlock;
