@@ -5,7 +5,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Jobs 3 and 4: driving with the keyboard and with a gamepad; job 5: the track's surface and the world's edge.
+    /// Driving with the keyboard and with a gamepad, the track's surface and the world's edge.
     /// </summary>
     public class DrivingTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Job 10: the race's end and the next level; job 11: the final standings after the last level.
+    /// The race's end and the next level, and the final standings after the last level.
     /// </summary>
     public class LevelEndTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Job 2: a level is built from its settings; job 9: the split screen; job 15: quadtree culling per camera.
+    /// A level is built from its settings, the split screen, and quadtree culling per camera.
     /// </summary>
     public class LevelTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Job 6: laps and ranks; job 7: items; job 8: car-to-car bumps.
+    /// Laps and ranks, items and car-to-car bumps.
     /// </summary>
     public class RaceTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Job 12: the HUD; job 13: the debug keys; job 14: rendering each frame; job 16: the music.
+    /// The HUD, the debug keys, rendering each frame and the music.
     /// </summary>
     public class ScreenTests
     {

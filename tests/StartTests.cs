@@ -8,7 +8,7 @@ using Xunit;
 namespace AlienRacer1.Tests
 {
     /// <summary>
-    /// Job 1: the game starts from its settings, builds its scene and runs frames until Escape or a gamepad's Back.
+    /// The game starts from its settings, builds its scene and runs frames until Escape or a gamepad's Back.
     /// </summary>
     public class StartTests
     {
