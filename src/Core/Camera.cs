@@ -44,7 +44,7 @@ namespace AlienRacer1.Core
         private Vector3 avatarPosition = Vector3.Zero;
 
         /* Control variables */
-        private new Game game;
+        private Game game;
         private Boolean lookAtShadowMap = false;
         private Terrain terrain;
         private float moveUp = 0;

@@ -17,7 +17,7 @@ namespace AlienRacer1.Core.Models
         private Matrix world;
         private Texture2D texture;
         private Model model;
-        private new Camera[] cameras;
+        private Camera[] cameras;
         private Effects.Shader effect;
         private Matrix rotationMatrix;
         private Texture2D shadowMap;

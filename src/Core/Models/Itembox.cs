@@ -8,24 +8,20 @@ using AlienRacer1.Core;
 namespace AlienRacer1.Core.Models
 {
     /// <summary>
-    /// This is an all cluding model class for all scene shader dependent objects
+    /// Itembox draws a spinning pickup model with the shared scene shader. The model is fixed
+    /// to "Models\itembox" and only the texture is chosen by the caller.
     /// </summary>
     public class Itembox : SceneModel
     {
-        /// <summary>
-        /// Itembox draws a spinning pickup model with the shared scene shader. The model is fixed
-        /// to "Models\itembox" and only the texture is chosen by the caller.
-        /// </summary>
         private Texture2D texture;
         private Model model;
         private Effects.Shader effect;
 
         private Texture2D shadowMap;
         /// <summary>
-        /// Hides the base field of the same name, so this instance reads its own array taken from
-        /// the Camera[] service. Draw indexes it by player.
+        /// The array taken from the Camera[] service. Draw indexes it by player.
         /// </summary>
-        private new Camera[] cameras;
+        private Camera[] cameras;
         private Matrix world;
         private Vector3 distanceOrigin;
         private float specPower = 0.8f;
