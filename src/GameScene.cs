@@ -273,7 +273,7 @@ namespace AlienRacer1
             // until a frame has been blurred.
             lastScreen = new Texture2D[playerCount];
 
-            blurSprite = Game.Services.GetService(typeof(SpriteBatch)) as SpriteBatch; ;
+            blurSprite = Game.Services.GetService(typeof(SpriteBatch)) as SpriteBatch;
             effect_bloom = new Bloom(this.Game, defaultViewport, sceneTarget);
             testTex = Game.Content.Load<Texture2D>("Texture/terrTex1");
 
@@ -475,7 +475,7 @@ namespace AlienRacer1
                 // the key is down. debug() does the same again.
                 if (currentKeyboardState.IsKeyDown(Keys.S))
                 {
-                    ((Texture)GameProperties.Instance.shadowMap).Save("shadowmap.jpg", ImageFileFormat.Jpg);
+                    GameProperties.Instance.shadowMap.Save("shadowmap.jpg", ImageFileFormat.Jpg);
                 }
                 
                 debug();
@@ -874,7 +874,7 @@ namespace AlienRacer1
             List<SceneModel> translationList = new List<SceneModel>();
             for (int i = 0; i < level.ItemBox.Length; i++)
             {
-                translationList.Add((SceneModel)level.ItemBox[i]);
+                translationList.Add(level.ItemBox[i]);
             }
             translationList.Add(level.StartLine);
             for (int i = 0; i < multiPlayer.Length; i++)
@@ -1347,7 +1347,7 @@ namespace AlienRacer1
 
             if (currentKeyboardState.IsKeyDown(Keys.S))
             {
-                ((Texture)GameProperties.Instance.shadowMap).Save("shadowmap.jpg", ImageFileFormat.Jpg);
+                GameProperties.Instance.shadowMap.Save("shadowmap.jpg", ImageFileFormat.Jpg);
             }
 
             // K and L act on the held state, not on presses. They expect a "coordsys" entry in the

@@ -45,7 +45,7 @@ namespace AlienRacer1.Collision
                             if (carScene != null)
                             {
                                 // PlayerNr must be the car's index in the player array.
-                                carsCollided.Add(player[(carScene).PlayerNr]);
+                                carsCollided.Add(player[carScene.PlayerNr]);
                             }
                             else
                             {
@@ -120,13 +120,6 @@ namespace AlienRacer1.Collision
                 // is farther from the other car's camera position is pushed, directly away from
                 // the other.
                 pos1.Y = pos2.Y = cPos1.Y = cPos2.Y = 0;
-
-                Vector3 v11 = pos1 - cPos1;
-                v11.Normalize();
-
-                Vector3 v22 = pos2 - cPos2;
-                v22.Normalize();
-
 
                 if (Vector3.Distance(pos1, cPos2) > Vector3.Distance(pos2, cPos1))
                 {

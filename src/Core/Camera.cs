@@ -54,9 +54,9 @@ namespace AlienRacer1.Core
         /// The ratio is computed in float. Integer division would truncate, for example 1280/720
         /// would give 1.
         /// </summary>
-        private float aspectRatio = (float)(Helper.GameProperties.Instance.gameSettings.WindowWidth / (float)Helper.GameProperties.Instance.gameSettings.WindowHeight);
+        private float aspectRatio = Helper.GameProperties.Instance.gameSettings.WindowWidth / (float)Helper.GameProperties.Instance.gameSettings.WindowHeight;
 
-        private float nearPlaneDistance = (float)(0.1);
+        private float nearPlaneDistance = 0.1f;
         private float farPlaneDistance  = 10000;
         private float farPlaneDistance_light = 210;
         
@@ -74,7 +74,7 @@ namespace AlienRacer1.Core
                 case 2:
                     // In two-player mode each view gets half the window height, so the ratio
                     // doubles. For example, 1280x720 gives 1280/360 ≈ 3.56.
-                    aspectRatio = (float)(Helper.GameProperties.Instance.gameSettings.WindowWidth / (float)(Helper.GameProperties.Instance.gameSettings.WindowHeight / 2));
+                    aspectRatio = Helper.GameProperties.Instance.gameSettings.WindowWidth / (float)(Helper.GameProperties.Instance.gameSettings.WindowHeight / 2);
                     break;
                 case 1: break;
                 case 3: break;

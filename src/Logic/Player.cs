@@ -233,7 +233,7 @@ namespace AlienRacer1.Logic
                 {
                     // With no checkpoint passed yet, the car is put back at the first start/finish
                     // checkpoint, otherwise at the last checkpoint it recorded.
-                    Checkpoint checkpoint = new Checkpoint(); ;
+                    Checkpoint checkpoint;
                     if (checkpoints.Count() != 0)
                         checkpoint = (terrain.BoundingVolume as CircuitCheckpoints).getLastCheckpoint(checkpoints.Last());
                     else

@@ -192,9 +192,7 @@ namespace AlienRacer1.Core.Effects
         {
             // A Gaussian over distance p with sigma blurAmount (2.5). For example, p=1 gives
             // exp(-1/12.5)≈0.923 relative to the centre.
-            float weight = (float)((1.0 / Math.Sqrt(2 * Math.PI * blurAmount)) * Math.Exp(-(p * p) / (2 * blurAmount * blurAmount)));
-
-            return weight;
+            return (float)((1.0 / Math.Sqrt(2 * Math.PI * blurAmount)) * Math.Exp(-(p * p) / (2 * blurAmount * blurAmount)));
         }
 
         private void SetEffectParameters(Effect effect)

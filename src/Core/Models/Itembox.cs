@@ -92,11 +92,9 @@ namespace AlienRacer1.Core.Models
         public override void Update(GameTime gameTime)
         {
             // Rotates by the elapsed seconds in radians, i.e. one radian per second. At 60 frames
-            // per second that is about 0.0167 rad per frame.
-            Matrix tmp = Matrix.CreateRotationY((float)gameTime.ElapsedGameTime.TotalSeconds);
-            // Pre-multiplying applies the spin before the existing transform, so the box turns
-            // about its own Y axis in local space.
-            world = tmp * world;
+            // per second that is about 0.0167 rad per frame. Pre-multiplying applies the spin
+            // before the existing transform, so the box turns about its own Y axis in local space.
+            world = Matrix.CreateRotationY((float)gameTime.ElapsedGameTime.TotalSeconds) * world;
             // The bounding sphere is moved every frame so collision tracks the spinning box.
             boundingVolume.transform(world);
             base.Update(gameTime);

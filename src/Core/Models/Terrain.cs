@@ -484,8 +484,8 @@ namespace AlienRacer1.Core.Models
         {
             float u = 0.0f, v = 0.0f;
             // Texture coordinates run 0..1 across the grid: 257 vertices step by 1/256.
-            float uTexIncrementPerBlock = (float)1 / (float)(vXCount - 1);
-            float vTexIncrementPerBlock = (float)1 / (float)(vZCount - 1);
+            float uTexIncrementPerBlock = 1f / (vXCount - 1);
+            float vTexIncrementPerBlock = 1f / (vZCount - 1);
             int i = 0;
             for (float z = -this.meshDepthHalf; z <= this.meshDepthHalf + terrBlockSize * 0.5f; z += terrBlockSize)
             {
