@@ -48,7 +48,7 @@ namespace AlienRacer1
         DepthStencilBuffer stencil_shadow;
         DepthStencilBuffer stencil_scene;
         DepthStencilBuffer stencil_blur;
-        int shadowMapWidht, shadowMapHeight;
+        int shadowMapWidth, shadowMapHeight;
         Texture2D[] lastScreen;
         Texture2D testTex;
         Texture2D motionBlurTex;
@@ -113,7 +113,7 @@ namespace AlienRacer1
             levelNum = 1;
             levelEnd = false;
             gameOver = false;
-            shadowMapWidht = GameProperties.Instance.gameSettings.LevelSettings[levelNum - 1].ShadowMapWidth;
+            shadowMapWidth = GameProperties.Instance.gameSettings.LevelSettings[levelNum - 1].ShadowMapWidth;
             shadowMapHeight = GameProperties.Instance.gameSettings.LevelSettings[levelNum - 1].ShadowMapHeight;
 
             playerCount = GameProperties.Instance.gameSettings.PlayerNumber;
@@ -261,9 +261,9 @@ namespace AlienRacer1
             sceneTarget = (RenderTarget2D)(device.GetRenderTarget(0));
             // The shadow map and blur targets each get their own depth buffer of matching size. A
             // render target cannot be bound with a depth buffer smaller than itself.
-            shadowMapTarget = new RenderTarget2D(device, shadowMapWidht, shadowMapHeight, 1, device.PresentationParameters.BackBufferFormat,
+            shadowMapTarget = new RenderTarget2D(device, shadowMapWidth, shadowMapHeight, 1, device.PresentationParameters.BackBufferFormat,
                 device.DepthStencilBuffer.MultiSampleType, device.PresentationParameters.MultiSampleQuality);
-            stencil_shadow = new DepthStencilBuffer(device, shadowMapWidht, shadowMapHeight, device.DepthStencilBuffer.Format,
+            stencil_shadow = new DepthStencilBuffer(device, shadowMapWidth, shadowMapHeight, device.DepthStencilBuffer.Format,
                 device.DepthStencilBuffer.MultiSampleType, device.PresentationParameters.MultiSampleQuality);
             motionBlurTarget = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, 1,
                 device.PresentationParameters.BackBufferFormat, device.DepthStencilBuffer.MultiSampleType, device.PresentationParameters.MultiSampleQuality);

@@ -27,21 +27,21 @@ namespace AlienRacer1.Collision
                 {
                     List<Player> carsCollided = new List<Player>();
 
-                    foreach (var scenItem in sceneItems)
+                    foreach (var sceneItem in sceneItems)
                     {
-                        if (!scenItem.Key.Equals("car" + player[i].PlayerNumber)
-                            && !itemColliding.Contains(scenItem.Key)
-                            && scenItem.Value.CollisionEnabled
-                            && scenItem.Value.Enabled
-                            && scenItem.Value.Visible
-                            && !scenItem.Value.Culled[i]
-                            && player[i].Car.BoundingVolume.intersects(scenItem.Value.BoundingVolume))
+                        if (!sceneItem.Key.Equals("car" + player[i].PlayerNumber)
+                            && !itemColliding.Contains(sceneItem.Key)
+                            && sceneItem.Value.CollisionEnabled
+                            && sceneItem.Value.Enabled
+                            && sceneItem.Value.Visible
+                            && !sceneItem.Value.Culled[i]
+                            && player[i].Car.BoundingVolume.intersects(sceneItem.Value.BoundingVolume))
                         {
 
                             // Cars are gathered and resolved together after the scan, while item
                             // boxes and checkpoints act at once. Checkpoints are recognized by
                             // their bounding volume type, not by the model type.
-                            Car carScene = scenItem.Value as Car;
+                            Car carScene = sceneItem.Value as Car;
                             if (carScene != null)
                             {
                                 // PlayerNr must be the car's index in the player array.
@@ -49,14 +49,14 @@ namespace AlienRacer1.Collision
                             }
                             else
                             {
-                                Itembox itembox = scenItem.Value as Itembox;
+                                Itembox itembox = sceneItem.Value as Itembox;
                                 if (itembox != null)
                                 {
                                     handleItemsCollision(player[i], itembox);
                                 }
                                 else
                                 {
-                                    CircuitCheckpoints cp = scenItem.Value.BoundingVolume as CircuitCheckpoints;
+                                    CircuitCheckpoints cp = sceneItem.Value.BoundingVolume as CircuitCheckpoints;
                                     if(cp != null)
                                     {
                                         handleCheckpointCollision(player[i], cp.LastCollType, gameTime);

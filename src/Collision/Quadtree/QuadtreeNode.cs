@@ -82,7 +82,7 @@ namespace AlienRacer1.Collision.Quadtree
             this.sceneObjects = new List<SceneModel>();
 
             this.initializeIndicesWithoutLOD(mapHeight, mapWidth, vertices);
-            this.initalizeIndicesWithLOD(mapHeight, mapWidth, vertices);
+            this.initializeIndicesWithLOD(mapHeight, mapWidth, vertices);
         }
 
         #endregion
@@ -209,7 +209,7 @@ namespace AlienRacer1.Collision.Quadtree
         }
         public int[] NodeIndices
         {
-            // stitchedSides picks one of the nine variants built in initalizeIndicesWithLOD, so it
+            // stitchedSides picks one of the nine variants built in initializeIndicesWithLOD, so it
             // must stay in 0..8 or this getter throws.
             get { return nodeIndices[stitchedSides]; }
         }
@@ -287,7 +287,7 @@ namespace AlienRacer1.Collision.Quadtree
             this.boundBox = new BoundingBox(boundMin, boundMax);
         }
 
-        private void initalizeIndicesWithLOD(int mapHeight, int mapWidth, VertexTerrain[] vertices)
+        private void initializeIndicesWithLOD(int mapHeight, int mapWidth, VertexTerrain[] vertices)
         {
             // Height extremes are seeded at 10000 and 0, so a patch whose heights never pass these
             // seeds keeps them as box limits.
@@ -385,12 +385,12 @@ namespace AlienRacer1.Collision.Quadtree
                                         VertexTerrain v4 = vertices[Math.Abs(j + stepSize + (i + stepSize) * mapHeight)];
 
                                         //find smoother triangle strip order
-                                        float hightDiffTrans1 = Math.Abs(v1.Position.Y - v4.Position.Y);
-                                        float hightDiffTrans2 = Math.Abs(v2.Position.Y - v3.Position.Y);
+                                        float heightDiffTrans1 = Math.Abs(v1.Position.Y - v4.Position.Y);
+                                        float heightDiffTrans2 = Math.Abs(v2.Position.Y - v3.Position.Y);
                                         // Splits the quad along the diagonal whose end heights
                                         // differ least, which keeps the simplified surface closer
                                         // to the terrain.
-                                        if (hightDiffTrans1 < hightDiffTrans2)
+                                        if (heightDiffTrans1 < heightDiffTrans2)
                                         {
                                             //first triangle
                                             nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));
@@ -434,9 +434,9 @@ namespace AlienRacer1.Collision.Quadtree
                                         VertexTerrain v4 = vertices[Math.Abs((j + stepSize + (i + stepSize) * mapHeight))];
 
                                         //find smoother triangle strip order
-                                        float hightDiffTrans1 = Math.Abs(v1.Position.Y - v4.Position.Y);
-                                        float hightDiffTrans2 = Math.Abs(v2.Position.Y - v3.Position.Y);
-                                        if (hightDiffTrans1 < hightDiffTrans2)
+                                        float heightDiffTrans1 = Math.Abs(v1.Position.Y - v4.Position.Y);
+                                        float heightDiffTrans2 = Math.Abs(v2.Position.Y - v3.Position.Y);
+                                        if (heightDiffTrans1 < heightDiffTrans2)
                                         {
                                             //first triangle
                                             nodeIndicesInstance.Add(Math.Abs(j + i * mapHeight));

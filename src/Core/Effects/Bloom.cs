@@ -102,7 +102,7 @@ namespace AlienRacer1.Core.Effects
             device.SetRenderTarget(0, renderTarget1);
             // The step is one texel of the small target vertically, for example 1/180 at 720
             // pixels high.
-            SetOffsetsAndWeigths(0, 1.0f / renderTarget1.Height);
+            SetOffsetsAndWeights(0, 1.0f / renderTarget1.Height);
             sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_gaussianBlur.Begin();
             effect_gaussianBlur.CurrentTechnique.Passes[0].Begin();
@@ -117,7 +117,7 @@ namespace AlienRacer1.Core.Effects
             device.SetRenderTarget(0, renderTarget2);
             // The step is one texel horizontally. Both targets have the same size, so taking
             // renderTarget1's width is equivalent.
-            SetOffsetsAndWeigths(1.0f / renderTarget1.Width, 0);
+            SetOffsetsAndWeights(1.0f / renderTarget1.Width, 0);
             sprite.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             effect_gaussianBlur.Begin();
             effect_gaussianBlur.CurrentTechnique.Passes[0].Begin();
@@ -140,7 +140,7 @@ namespace AlienRacer1.Core.Effects
             effect_extract.End();
         }
 
-        private void SetOffsetsAndWeigths(float fX, float fY)
+        private void SetOffsetsAndWeights(float fX, float fY)
         {
             // Sample from the surrounding points. Since bilinear 
             // filtering is being used, specify the coordinate halfway 

@@ -21,7 +21,7 @@ namespace AlienRacer1.Core.Models
         /// <summary>
         /// Set the matrix that keeps track of the new modelinformation (Rotation or moving)
         /// </summary>
-        public Matrix ModelMarix
+        public Matrix ModelMatrix
         {
             set { modelMatrix = value; }
         }
