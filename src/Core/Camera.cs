@@ -19,7 +19,7 @@ namespace AlienRacer1.Core
 
         /* Calculated matrices */
         private Vector3 cameraPosition;
-        private Vector3 viewingDirection;
+        private Vector3 lookAtPoint;
         /// <summary>
         /// The offset is in the avatar's local frame: 10 up and 23 behind along -Z, rotated with
         /// the vehicle each update.
@@ -47,7 +47,7 @@ namespace AlienRacer1.Core
         private Game game;
         private Boolean lookAtShadowMap = false;
         private Terrain terrain;
-        private float moveUp = 0;
+        private float eyeHeight = 0;
         private int playerNr;
         private int playerCount = 1;
         /// <summary>
@@ -94,10 +94,10 @@ namespace AlienRacer1.Core
 
             // The camera looks at a point 6 units above the avatar, so the vehicle sits in the
             // lower part of the frame.
-            viewingDirection = new Vector3(avatarPosition.X, avatarPosition.Y+6, avatarPosition.Z);
+            lookAtPoint = new Vector3(avatarPosition.X, avatarPosition.Y+6, avatarPosition.Z);
 
             viewMatrix = Matrix.CreateLookAt(
-                cameraPosition, viewingDirection, upVector);
+                cameraPosition, lookAtPoint, upVector);
 
             projectionMatrix = Matrix.CreatePerspectiveFieldOfView(
                 fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance);
@@ -195,19 +195,19 @@ namespace AlienRacer1.Core
             cameraPosition = viewVector + avatarPosition;
 
             if (terrain != null) 
-                moveUp = Math.Max(cameraPosition.Y, terrain.getTerrainHeight(cameraPosition) + 5);
+                eyeHeight = Math.Max(cameraPosition.Y, terrain.getTerrainHeight(cameraPosition) + 5);
 
             UpdateView_Scene();
         }
 
         private void UpdateView_Scene()
         {
-            viewingDirection = new Vector3(avatarPosition.X, avatarPosition.Y +6, avatarPosition.Z);
+            lookAtPoint = new Vector3(avatarPosition.X, avatarPosition.Y +6, avatarPosition.Z);
 
             // Only the height is replaced by the clamped value. cameraPosition, which the shader
             // uses for specular, keeps the unclamped Y.
             viewMatrix = Matrix.CreateLookAt(
-                new Vector3(cameraPosition.X, moveUp, cameraPosition.Z), viewingDirection, upVector);
+                new Vector3(cameraPosition.X, eyeHeight, cameraPosition.Z), lookAtPoint, upVector);
 
             // The projection is reused from construction. Only the view changes each frame.
             viewProjectionMatrix = viewMatrix * projectionMatrix;

@@ -744,12 +744,12 @@ namespace AlienRacer1.Logic
                     case "bubble": //bubble activation
                         // If no other player can be picked, this returns the user's own index, and
                         // the bubble holds nobody.
-                        int playerIndex = GetNextPlayer(); //Finds the player to dispose in a bubble
-                        if (playerIndex != playerNumber)
+                        int nearestPlayer = GetNearestPlayer(); //Finds the player to dispose in a bubble
+                        if (nearestPlayer != playerNumber)
                         {
-                            multiPlayer[playerIndex].immobilized = true;
-                            multiPlayer[playerIndex].inBubble = true;
-                            multiPlayer[playerIndex].Car.firstFrameInBubble = true;
+                            multiPlayer[nearestPlayer].immobilized = true;
+                            multiPlayer[nearestPlayer].inBubble = true;
+                            multiPlayer[nearestPlayer].Car.firstFrameInBubble = true;
                         }
                         break;
                 }
@@ -760,10 +760,10 @@ namespace AlienRacer1.Logic
             }
         }
         /// <summary>
-        /// Gets the next player
+        /// Gets the nearest player
         /// </summary>
-        /// <returns>The index of the next player</returns>
-        private int GetNextPlayer()
+        /// <returns>The index of the nearest player</returns>
+        private int GetNearestPlayer()
         {
             // Opponents 100000 or more units away are never picked.
             float minDistance = 100000;

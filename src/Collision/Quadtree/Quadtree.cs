@@ -404,15 +404,15 @@ namespace AlienRacer1.Collision.Quadtree
                 {
                     if (lodOn)
                     {
-                        int oldInxCount = node.NodeIndices.Length;
-                        Array.Copy(node.NodeIndices, 0, terrain.meshQuadIndices[cameraIndex], nextIdxToRender, oldInxCount);
-                        nextIdxToRender += oldInxCount;
+                        int nodeIndexCount = node.NodeIndices.Length;
+                        Array.Copy(node.NodeIndices, 0, terrain.meshQuadIndices[cameraIndex], nextIdxToRender, nodeIndexCount);
+                        nextIdxToRender += nodeIndexCount;
                     }
                     else
                     {
-                        int oldInxCount = node.NodeIndicesAll.Length;
-                        Array.Copy(node.NodeIndicesAll, 0, terrain.meshQuadIndices[cameraIndex], nextIdxToRender, oldInxCount);
-                        nextIdxToRender += oldInxCount;
+                        int nodeIndexCount = node.NodeIndicesAll.Length;
+                        Array.Copy(node.NodeIndicesAll, 0, terrain.meshQuadIndices[cameraIndex], nextIdxToRender, nodeIndexCount);
+                        nextIdxToRender += nodeIndexCount;
                     }
                 }
             }
@@ -430,42 +430,42 @@ namespace AlienRacer1.Collision.Quadtree
                 if (node.NodeDepth < maxNodeDepth)
                 {
                     //Calculate the distance from the middle point of currently processing node to the camera
-                    Vector3 mediumPoint = new Vector3(
+                    Vector3 middlePoint = new Vector3(
                         (node.PosX + node.NodeScale / 2) * scale,
                         (node.NodeScale / 2) * scale,
                         (node.PosY + node.NodeScale / 2) * scale);
 
-                    node.DistanceFromCam = Vector3.DistanceSquared(cameraPos, mediumPoint);
+                    node.DistanceFromCam = Vector3.DistanceSquared(cameraPos, middlePoint);
                     // A visited node starts as Leaf and becomes AboveLeaf once any child is
                     // refined. Nodes never visited keep BelowLeaf from the reset.
                     node.Status = NodeStatus.Leaf;
 
-                    float lodValN = node.LEFTUP.NodeScale * scale *LODLevel;
-                    float lodValE = node.LEFTDOWN.NodeScale * scale * LODLevel;
-                    float lodValS = node.RIGHTUP.NodeScale * scale * LODLevel;
-                    float lodValW = node.RIGHTDOWN.NodeScale * scale * LODLevel;
+                    float lodValLeftUp = node.LEFTUP.NodeScale * scale *LODLevel;
+                    float lodValLeftDown = node.LEFTDOWN.NodeScale * scale * LODLevel;
+                    float lodValRightUp = node.RIGHTUP.NodeScale * scale * LODLevel;
+                    float lodValRightDown = node.RIGHTDOWN.NodeScale * scale * LODLevel;
 
-                    lodValN *= lodValN;
-                    lodValE *= lodValE;
-                    lodValS *= lodValS;
-                    lodValW *= lodValW;
+                    lodValLeftUp *= lodValLeftUp;
+                    lodValLeftDown *= lodValLeftDown;
+                    lodValRightUp *= lodValRightUp;
+                    lodValRightDown *= lodValRightDown;
 
-                    if (node.DistanceFromCam < lodValN)
+                    if (node.DistanceFromCam < lodValLeftUp)
                     {
                         node.Status = NodeStatus.AboveLeaf;
                         applyLODDistance(node.LEFTUP, cameraPos, LODLevel);
                     }
-                    if (node.DistanceFromCam < lodValE)
+                    if (node.DistanceFromCam < lodValLeftDown)
                     {
                         node.Status = NodeStatus.AboveLeaf;
                         applyLODDistance(node.LEFTDOWN, cameraPos, LODLevel);
                     }
-                    if (node.DistanceFromCam < lodValS)
+                    if (node.DistanceFromCam < lodValRightUp)
                     {
                         node.Status = NodeStatus.AboveLeaf;
                         applyLODDistance(node.RIGHTUP, cameraPos, LODLevel);
                     }
-                    if (node.DistanceFromCam < lodValW)
+                    if (node.DistanceFromCam < lodValRightDown)
                     {
                         node.Status = NodeStatus.AboveLeaf;
                         applyLODDistance(node.RIGHTDOWN, cameraPos, LODLevel);

@@ -603,10 +603,10 @@ namespace AlienRacer1.Core.Models
                     // Row-major index of the cell's top-left vertex; x=3.4, z=2.7 with 257 columns
                     // gives 3+2*257 = 517.
                     int posIndex = (int)terrainVertexPos.X + ((int)terrainVertexPos.Y * vXCount);
-                    float lowerRight_hmV = heightMap[posIndex + 1].R;
+                    float upperRight_hmV = heightMap[posIndex + 1].R;
                     float upperLeft_hmV = heightMap[posIndex].R;
-                    float bottomRight_hmV = heightMap[posIndex + vXCount + 1].R;
-                    float upperRight_hmV = heightMap[posIndex + vXCount].R;
+                    float lowerRight_hmV = heightMap[posIndex + vXCount + 1].R;
+                    float lowerLeft_hmV = heightMap[posIndex + vXCount].R;
 
                     Vector3 n1 = meshVert[posIndex + 1].Normal;
                     Vector3 n2 = meshVert[posIndex].Normal;
@@ -621,15 +621,15 @@ namespace AlienRacer1.Core.Models
                     if (Step.X > Step.Y)
                     {
 
-                        heightDiff1 = lowerRight_hmV - upperLeft_hmV;
-                        heightDiff2 = bottomRight_hmV - lowerRight_hmV;
+                        heightDiff1 = upperRight_hmV - upperLeft_hmV;
+                        heightDiff2 = lowerRight_hmV - upperRight_hmV;
                         normalDiff1 = n1 - n2;
                         normalDiff2 = n3 - n1;
                     }
                     else
                     {
-                        heightDiff1 = bottomRight_hmV - upperRight_hmV;
-                        heightDiff2 = upperRight_hmV - upperLeft_hmV;
+                        heightDiff1 = lowerRight_hmV - lowerLeft_hmV;
+                        heightDiff2 = lowerLeft_hmV - upperLeft_hmV;
                         normalDiff1 = n3 - n4;
                         normalDiff2 = n4 - n2;
                     }
