@@ -649,7 +649,7 @@ namespace AlienRacer1.Logic
                     Console.WriteLine("round3 time=" + roundTimes[2]);
                     endTime = currentTime - startTime; //calculates the complete play time (or total time)
                     Console.WriteLine("total time=" + endTime);
-                    hud.Lap = 4;
+                    hud.Lap = round;
                     hud.LapTime = roundTimes;
                     hud.TotalTime = endTime;
                     break;

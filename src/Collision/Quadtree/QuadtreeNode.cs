@@ -294,7 +294,7 @@ namespace AlienRacer1.Collision.Quadtree
             float nodeMinHeight = 10000;
             float nodeMaxHeight = 0;
             // Reset so the NodeIndices getter uses the unstitched variant by default.
-            stitchedSides = 0;
+            stitchedSides = TerrainStitching.NONE;
 
             //different Indices needed for stitching
             nodeIndices = new int[9][];
@@ -325,13 +325,13 @@ namespace AlienRacer1.Collision.Quadtree
                                 nodeMinHeight = vertices[j + i * mapHeight].Position.Y;
 
                             //default mesh -> no stitching
-                            if (q == 0)
+                            if (q == TerrainStitching.NONE)
                             {
                                 // Variant 0 is the default mesh, and only this branch sets
                                 // equalNormal. Variants that never set it end up with an empty
                                 // index array.
                                 equalNormal = true;
-                                stitchedSides = 0;
+                                stitchedSides = TerrainStitching.NONE;
                             }
                             if (equalNormal)
                             {
