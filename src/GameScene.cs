@@ -67,7 +67,7 @@ namespace AlienRacer1
         float endCounter;
         float waitForLevel;
         bool gameOver;
-        bool gemStarted;
+        bool gameStarted;
         Player[] multiPlayer;
         Camera[] cameras;
         Viewport[] viewports;
@@ -76,7 +76,7 @@ namespace AlienRacer1
         float startCountDown = 0;
         int counter = 0;
         Vector3[] carPositions;
-        double enableItems = 0;
+        double itemsEnabledTime = 0;
         SoundPlayer sound;
 
         Dictionary<String, SceneModel> drawableSceneItems;
@@ -503,11 +503,11 @@ namespace AlienRacer1
                 // reenable item boxes
                 if (!levelEnd)
                 {
-                    // Every item box is re-enabled 20 seconds after the last refresh. enableItems
+                    // Every item box is re-enabled 20 seconds after the last refresh. itemsEnabledTime
                     // is reset to 0 per level while total game time keeps running, so after a
                     // reset the first update of a new level already refreshes them once the game
                     // has run more than 20 seconds.
-                    double time = gameTime.TotalGameTime.TotalSeconds - enableItems;
+                    double time = gameTime.TotalGameTime.TotalSeconds - itemsEnabledTime;
                     if (time > 20)
                     {
                         for (int i = 0; i < level.ItemBox.Length; i++)
@@ -515,7 +515,7 @@ namespace AlienRacer1
                             level.ItemBox[i].Enabled = true;
                             level.ItemBox[i].Visible = true;
                         }
-                        enableItems = gameTime.TotalGameTime.TotalSeconds;
+                        itemsEnabledTime = gameTime.TotalGameTime.TotalSeconds;
                     }
                 }
 
@@ -807,7 +807,7 @@ namespace AlienRacer1
             endIn30Seconds = 0;
             finishedPlayers = 0;
             waitForLevel = 0;
-            enableItems = 0;
+            itemsEnabledTime = 0;
             timeBeforeStart = 0;
             Game.Services.RemoveService(typeof(Dictionary<String, SceneModel>));
             Game.Services.RemoveService(typeof(Camera[]));
