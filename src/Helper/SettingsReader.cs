@@ -19,8 +19,8 @@ namespace AlienRacer1.Helper
             readerSettings.XmlResolver = null;
 
             // A missing file throws here, and malformed XML throws from Deserialize.
-            using (Stream TestFileStream = File.OpenRead(XMLFilename))
-            using (XmlReader reader = XmlReader.Create(TestFileStream, readerSettings))
+            using (Stream settingsStream = File.OpenRead(XMLFilename))
+            using (XmlReader reader = XmlReader.Create(settingsStream, readerSettings))
             {
                 XmlSerializer deserializer = new XmlSerializer(typeof(GameSettings));
                 gameSettings = (GameSettings)deserializer.Deserialize(reader);
